@@ -115,7 +115,7 @@ public class GameBlockManager : MonoBehaviour
 	public void SetStageData(TableStage stage_data, StageSaveData saved_data)
 	{
 		//복원 모드일 때에는 클리어 유무에 따라서 변경 가능하도록
-		if(Singleton<DataManager>.Instance.m_game_type == GameType.Normal && Singleton<DataManager>.Instance.isLoadClearData)
+		if(Singleton<DataManager>.Instance.m_game_type == GAME_TYPE.NORMAL && Singleton<DataManager>.Instance.isLoadClearData)
 		{
 			SetEnableMoveBlock(!saved_data.isClear);
 		}
@@ -143,7 +143,7 @@ public class GameBlockManager : MonoBehaviour
 			block.SetActiveShadow(false);
 
 			//복원 모드일 때에는 클리어 유무에 따라서 블록을 배치 하거나 대기시킨다
-			if(saved_data.isClear && Singleton<DataManager>.Instance.m_game_type == GameType.Normal && Singleton<DataManager>.Instance.isLoadClearData)
+			if(saved_data.isClear && Singleton<DataManager>.Instance.m_game_type == GAME_TYPE.NORMAL && Singleton<DataManager>.Instance.isLoadClearData)
 			{
 				float posi_x = 0;
 				float posi_y = 0;

@@ -60,7 +60,7 @@ public class PopupPause : PopupBase
                                 {
                                     MonoSingleTon<GameManager>.Instance.CloseGame();
                                     
-                                    if (DataManager.Instance.m_game_type == GAME_TYPE.STORY)
+                                    if (DataManager.Instance.m_game_type == GAME_TYPE.NORMAL)
                                     {
                                         MonoSingleTon<UIManager>.Instance.OpenScene(UIManager.SCENE_TYPE.STAGE_LIST);
                                     }

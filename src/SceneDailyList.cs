@@ -23,9 +23,9 @@ public class SceneDailyList : SceneBase, NaBase.ICustom_Scrollrect
 
 	public override void AndroidBackKey()
 	{
-		// Back is ignored unless the fade state is WHITE, so the key cannot start a second
+		// Back is ignored unless the fade state is NONE, so the key cannot start a second
 		// transition while one is running.
-		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.WHITE)
+		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.NONE)
 		{
 			return;
 		}

@@ -11,7 +11,7 @@ public class SceneInGame : SceneBase
 			return;
 		}
 
-		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.WHITE)
+		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.NONE)
 		{
 			return;
 		}

@@ -24,7 +24,7 @@ public class SceneStageList : SceneBase, NaBase.ICustom_Scrollrect
 	
 	public override void AndroidBackKey()
 	{
-		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.WHITE)
+		if(MonoSingleTon<UIManager>.Instance.m_fade_type != UIManager.FADE_TYPE.NONE)
 		{
 			return;
 		}
