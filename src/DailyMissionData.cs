@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// One daily mission: its table row (type, star cost, candidate themes) and today's stage.
 /// </summary>
@@ -27,23 +25,18 @@ public class DailyMissionData
     }
 
     /// <summary>
-    /// The candidate themes whose mode and theme are open, or all candidates while none is.
+    /// The candidate themes of the table row; DataManager.DailyData picks among the open ones.
     /// </summary>
     public GameThemeData[] array_themes
     {
         get
         {
-            List<GameThemeData> all = new List<GameThemeData>();
-            List<GameThemeData> enable = new List<GameThemeData>();
+            GameThemeData[] themes = new GameThemeData[m_themes.Length];
             for (int i = 0, icnt = m_themes.Length; i < icnt; i++)
             {
-                GameModeData mode_data = Singleton<DataManager>.Instance.stage.GetModeByType((MODE_TYPE)(m_themes[i] / 100));
-                GameThemeData theme_data = mode_data.GetThemeByIndex(m_themes[i] % 100);
-                all.Add(theme_data);
-                if (mode_data.isOpen && theme_data.save_data.isOpen)
-                    enable.Add(theme_data);
+                themes[i] = Singleton<DataManager>.Instance.stage.GetModeByType((MODE_TYPE)(m_themes[i] / 100)).GetThemeByIndex(m_themes[i] % 100);
             }
-            return enable.Count > 0 ? enable.ToArray() : all.ToArray();
+            return themes;
         }
     }
 

@@ -252,7 +252,7 @@ public class DataManager : Singleton<DataManager>
         {
             for (int i = 0, icnt = m_daily_data.Length; i < icnt; i++)
             {
-                GameThemeData[] enable_theme = m_daily_data[i].array_themes;
+                GameThemeData[] enable_theme = getEnableThemes(m_daily_data[i].array_themes);
                 // Random.Range with int arguments excludes the upper bound, so any index of the
                 // array can be picked. An empty theme or stage array would leave nothing to pick.
                 GameThemeData random_theme = enable_theme[UnityEngine.Random.Range(0,enable_theme.Length)];
