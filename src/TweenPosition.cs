@@ -1,54 +1,12 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
-/// Moves its object's local position from m_from to m_to over m_duration seconds of frames, then
-/// calls m_action_complete (at the end of every pass when looping).
+/// Tweens its object's local position.
 /// </summary>
-public class TweenPosition : MonoBehaviour
+public class TweenPosition : Tween
 {
-	public Vector3		m_from;
-	public Vector3		m_to;
-	public float		m_duration	= 0.3f;
-	public bool			m_is_loop;
-	public UnityAction	m_action_complete;
-
-	float	m_time;
-	bool	m_is_play;
-
-	public void ResetStart()
+	protected override void SetValue(Vector3 value)
 	{
-		m_is_play				= false;
-		m_time					= 0f;
-		transform.localPosition	= m_from;
-	}
-
-	public void Play()
-	{
-		m_time					= 0f;
-		m_is_play				= true;
-		transform.localPosition	= m_from;
-	}
-
-	void Update()
-	{
-		if (!m_is_play)
-		{
-			return;
-		}
-
-		m_time					+= Time.deltaTime;
-		float rate				= (m_time >= m_duration) ? 1f : m_time / m_duration;
-		transform.localPosition	= Vector3.Lerp(m_from, m_to, rate);
-
-		if (rate >= 1f)
-		{
-			m_time		= 0f;
-			m_is_play	= m_is_loop;
-			if (m_action_complete != null)
-			{
-				m_action_complete();
-			}
-		}
+		transform.localPosition = value;
 	}
 }
