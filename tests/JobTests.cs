@@ -48,7 +48,8 @@ public class JobTests
 			"tap SceneTitle.btn_trick", "tap PopupNotice.m_btn_unlock",
 			"tap SceneTitle.btn_classic", "tap ScrollThemeItem#1.m_btn_theme", "tap PopupNoticeTheme.m_btn_yes", "tap PopupNoticeTheme.m_btn_ok",
 			"tap ScrollThemeItem#2.m_btn_theme", "tap PopupNoticeTheme.m_btn_unlock",
-			"tap ScrollThemeItem#0.m_btn_theme", "?tap StageItem#1.m_btn_stage");
+			"tap ScrollThemeItem#0.m_btn_theme", "?tap StageItem#1.m_btn_stage",
+			"tap SceneStageList.m_btn_back", "tap SceneThemeList.btn_back", "tap SceneTitle.btn_double", "tap ScrollThemeItem#1.m_btn_theme", "tap PopupNoticeTheme.m_btn_unlock");
 		Assert.Contains("5 stars used", o[2]);
 		Assert.Contains("You need <color=#78FD56FF>3</color> more stars", o[4]);
 		Assert.Contains("[Store] purchase hb_mode_trick: declined (unpaid)", o[5]);
@@ -59,12 +60,14 @@ public class JobTests
 		Assert.Contains("You need <color=#78FD56FF>6</color> more stars", o[10]);
 		Assert.Contains("scene: Main / STAGE_LIST", o[12]);
 		Assert.Contains("cannot: button StageItem#1.m_btn_stage is inactive or disabled", o[13]);
+		Assert.Contains("[Store] purchase hb_theme_double_5: declined (unpaid)", o[18]);
 		Assert.Equal(2, g.Pref("KEY_GET_STAR_COUNT"));
 		ModeSaveData[] modes = g.Load<ModeSaveData[]>("mode.data");
 		Assert.True(modes.First(m => m.mode == MODE_TYPE.DOUBLE).isOpen);
 		Assert.False(modes.First(m => m.mode == MODE_TYPE.TRICK).isOpen);
 		Assert.True(g.Load<ThemeSaveData>("theme102.data").isOpen);
 		Assert.False(g.Load<ThemeSaveData>("theme103.data").isOpen);
+		Assert.False(g.Load<ThemeSaveData>("theme205.data").isOpen);
 	}
 
 	[Fact]
