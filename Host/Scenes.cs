@@ -23,6 +23,7 @@ public static class Scenes
 	static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		string name = scene.name;
+		System.Console.WriteLine("[Scene] " + name + " loaded");
 		GameObject root = new GameObject(name);
 		root.SetActive(false);
 		switch (name)
