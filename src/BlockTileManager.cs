@@ -7,64 +7,47 @@ using UnityEngine;
 /// </summary>
 public class BlockTileManager : MonoSingleTon<BlockTileManager>
 {
-	GameObject				m_prefab_block;
-	GameObject				m_prefab_tile;
 	Stack<GameBlock>		m_stack_block	= new Stack<GameBlock>();
 	Stack<GameBlockTile>	m_stack_tile	= new Stack<GameBlockTile>();
 
 	public GameBlock PopBlock()
 	{
-		GameBlock block;
-		if (m_stack_block.Count > 0)
-		{
-			block = m_stack_block.Pop();
-		}
-		else
-		{
-			if (m_prefab_block == null)
-			{
-				m_prefab_block = Resources.Load<GameObject>("InGame/GameBlock");
-			}
-			block = Instantiate<GameObject>(m_prefab_block).GetComponent<GameBlock>();
-		}
-
-		block.gameObject.SetActive(true);
-		return block;
+		return Pop(m_stack_block, "InGame/GameBlock");
 	}
 
 	public void PushBlock(GameBlock block)
 	{
-		block.gameObject.SetActive(false);
-		block.transform.SetParent(transform);
-		m_stack_block.Push(block);
+		Push(m_stack_block, block);
 	}
 
 	public GameBlockTile PopTile()
 	{
-		GameBlockTile tile;
-		if (m_stack_tile.Count > 0)
+		bool is_new			= m_stack_tile.Count == 0;
+		GameBlockTile tile	= Pop(m_stack_tile, "InGame/GameBlockTile");
+		if (is_new)
 		{
-			tile = m_stack_tile.Pop();
-		}
-		else
-		{
-			if (m_prefab_tile == null)
-			{
-				m_prefab_tile = Resources.Load<GameObject>("InGame/GameBlockTile");
-			}
-			tile = Instantiate<GameObject>(m_prefab_tile).GetComponent<GameBlockTile>();
 			tile.Init();
 		}
-
-		tile.gameObject.SetActive(true);
 		tile.ResetTile();
 		return tile;
 	}
 
 	public void PushTile(GameBlockTile tile)
 	{
-		tile.gameObject.SetActive(false);
-		tile.transform.SetParent(transform);
-		m_stack_tile.Push(tile);
+		Push(m_stack_tile, tile);
+	}
+
+	T Pop<T>(Stack<T> stack, string prefab_path) where T : Component
+	{
+		T item = (stack.Count > 0) ? stack.Pop() : Instantiate<GameObject>(Resources.Load<GameObject>(prefab_path)).GetComponent<T>();
+		item.gameObject.SetActive(true);
+		return item;
+	}
+
+	void Push<T>(Stack<T> stack, T item) where T : Component
+	{
+		item.gameObject.SetActive(false);
+		item.transform.SetParent(transform);
+		stack.Push(item);
 	}
 }
