@@ -8,8 +8,8 @@ using static MODE_TYPE;
 
 /// <summary>
 /// The rules the jobs rest on, run in this process on data built directly: the board's placement
-/// and end, stars and opening, achievements, daily missions, the stage list's rows, the save-file
-/// text. Each test has its own data folder (the engine stand-in's prefs follow GAME_DATA_PATH).
+/// and end, stars and opening, achievements, daily missions, the store's grants, the stage list's
+/// rows, the save-file text. Each test has its own data folder (the engine stand-in's prefs follow GAME_DATA_PATH).
 /// </summary>
 public class RuleTests : IDisposable
 {
@@ -208,6 +208,43 @@ public class RuleTests : IDisposable
 		Assert.True(D.daily.CheckClearDaily());
 		Assert.Equal(4, D.m_hint_count);
 		Assert.True(Load<DailySaveData>("daily.data").array_dailys[1].isClear);
+	}
+
+	// ---- the store
+
+	[Fact]
+	public void Store_PaidRowsGrantWhatTheySell_UnpaidGrantsNothing()
+	{
+		// As Intro: the shipped in-app table, then the store on its products.
+		DataNode.Init(TableManager.Instance);
+		TableManager.Instance.inapp.array_inapp = JsonConvert.DeserializeObject<TableInApp[]>(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Tables/inapp").text);
+		InAppManager.Instance.Init();
+		TableInApp Row(int index) => TableManager.Instance.inapp.getInappDataByIndex(index);
+		int completed = 0;
+		InAppManager.Instance.SetActionComplete(() => completed++);
+
+		TableInApp pack = Row(1);
+		Assert.True(pack.benefit_hint > 0);
+		InAppManager.Instance.Purchase(pack.id);
+		Assert.Equal((0, 0), (D.m_hint_count, completed));
+		UnityEngine.Purchasing.UnityPurchasing.LetNextPurchasePay();
+		InAppManager.Instance.Purchase(pack.id);
+		Assert.Equal((pack.hint + pack.benefit_hint, 1), (D.m_hint_count, completed));
+
+		Select(TRICK, 1, 1);
+		InAppManager.Instance.Purchase(Row(10).id);
+		Assert.False(D.stage.GetModeByType(TRICK).isOpen);
+		UnityEngine.Purchasing.UnityPurchasing.LetNextPurchasePay();
+		InAppManager.Instance.Purchase(Row(10).id);
+		Assert.True(D.stage.GetModeByType(TRICK).isOpen);
+		Assert.True(Load<ModeSaveData[]>("mode.data").First(m => m.mode == TRICK).isOpen);
+
+		Select(CLASSIC, 2, 1);
+		UnityEngine.Purchasing.UnityPurchasing.LetNextPurchasePay();
+		InAppManager.Instance.Purchase(Row(11).id);
+		Assert.True(D.stage.GetModeByType(CLASSIC).GetThemeByIndex(2).save_data.isOpen);
+		Assert.True(Load<ThemeSaveData>("theme102.data").isOpen);
+		Assert.Equal(3, completed);
 	}
 
 	// ---- the stage list
