@@ -121,6 +121,12 @@ public class PopupResultClearStage : PopupBase
 
     void OnClickOK()
     {
+        if (m_popup_anim_state != POPUP_ANIMATION_STATE.OPEN_COMPLETE)
+        {
+            return;
+        }
+        m_popup_anim_state = POPUP_ANIMATION_STATE.CLOSE_ANIMATION;
+
         SoundManager.Instance.PlayUISound(SoundManager.SOUND_UI_TYPE.OK);
 
         // Stays true only when, in every theme of the selected mode, the stage at
@@ -166,6 +172,12 @@ public class PopupResultClearStage : PopupBase
 
     void OnClickNext()
     {
+        if (m_popup_anim_state != POPUP_ANIMATION_STATE.OPEN_COMPLETE)
+        {
+            return;
+        }
+        m_popup_anim_state = POPUP_ANIMATION_STATE.CLOSE_ANIMATION;
+
         SoundManager.Instance.PlayUISound(SoundManager.SOUND_UI_TYPE.OK);
 
         MonoSingleTon<UIManager>.Instance.ShowFadeInOut(0.5f,
@@ -189,6 +201,12 @@ public class PopupResultClearStage : PopupBase
 
     void OnClickRestart()
     {
+        if (m_popup_anim_state != POPUP_ANIMATION_STATE.OPEN_COMPLETE)
+        {
+            return;
+        }
+        m_popup_anim_state = POPUP_ANIMATION_STATE.CLOSE_ANIMATION;
+
         SoundManager.Instance.PlayUISound(SoundManager.SOUND_UI_TYPE.OK);
 
         MonoSingleTon<UIManager>.Instance.ShowFadeInOut(0.5f,
@@ -205,6 +223,12 @@ public class PopupResultClearStage : PopupBase
 
 	void OnClickTitle()
 	{
+		if (m_popup_anim_state != POPUP_ANIMATION_STATE.OPEN_COMPLETE)
+		{
+			return;
+		}
+		m_popup_anim_state = POPUP_ANIMATION_STATE.CLOSE_ANIMATION;
+
 		SoundManager.Instance.PlayUISound (SoundManager.SOUND_UI_TYPE.OK);
 
 		MonoSingleTon<UIManager>.Instance.ShowFadeInOut(0.5f,

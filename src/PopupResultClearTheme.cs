@@ -88,6 +88,14 @@ public class PopupResultClearTheme : PopupBase
 
     void OnClickOK()
     {
+        if (m_popup_anim_state != POPUP_ANIMATION_STATE.OPEN_COMPLETE)
+        {
+            return;
+        }
+
+        // As for the back key, a second press is ignored during the fade.
+        m_popup_anim_state = POPUP_ANIMATION_STATE.CLOSE_ANIMATION;
+
         SoundManager.Instance.PlayUISound(SoundManager.SOUND_UI_TYPE.OK);
 
         BackTheme();
