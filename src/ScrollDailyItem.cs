@@ -130,8 +130,7 @@ public class ScrollDailyItem : NaBase.Custom_Scrollrect_Item {
 		this.m_img_title.sprite = this.getTitleSprite(this.m_daily_data.type);
 		this.m_img_title.SetNativeSize();
 
-		// The clear marker follows isOpen, not isClear. Progress is shown by the count instead.
-		this.m_obj_clear.SetActive (this.m_daily_data.isOpen);
+		this.m_obj_clear.SetActive (this.m_daily_data.isClear);
 		this.m_obj_lock.SetActive (!this.m_daily_data.isOpen);
 		this.m_obj_unlock.SetActive (this.m_daily_data.isOpen);
 

@@ -159,6 +159,7 @@ public class JobTests
 		Assert.Equal(DateTime.Today, daily.time);
 		Assert.True(junior.isOpen && !junior.isClear && !junior.isGetReward);
 		Assert.InRange(junior.hint_count, 1, 3);
+		Assert.All(daily.array_dailys, d => Assert.Equal((MODE_TYPE.CLASSIC, 1), (d.mode, d.theme_index)));   // the only open theme
 	}
 
 	[Fact]

@@ -205,7 +205,13 @@ public class RuleTests : IDisposable
 		D.AddStarCount(1);
 		D.daily.OpenDaily(DAILY_MISSION_TYPE.JUNIOR);
 		Assert.Equal((true, 0), (junior.isOpen, D.m_star_count));
+		// The list row's clear marker shows a clear, not an opening.
+		ScrollDailyItem row = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("ScrollDailyItem"))).GetComponent<ScrollDailyItem>();
+		row.SetData(junior);
+		Assert.False(row.m_obj_clear.activeSelf);
 		Assert.True(D.daily.CheckClearDaily());
+		row.SetData(junior);
+		Assert.True(row.m_obj_clear.activeSelf);
 		Assert.Equal(4, D.m_hint_count);
 		Assert.True(Load<DailySaveData>("daily.data").array_dailys[1].isClear);
 	}
