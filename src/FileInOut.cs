@@ -198,8 +198,14 @@ public class FileInOut
         BinaryFormatter binaryfo = new BinaryFormatter();
         // No delete or truncate here, unlike WriteFile.
         FileStream file_write = File.Open(fileName, FileMode.OpenOrCreate);
-        binaryfo.Serialize(file_write, t);
-        file_write.Close();
+        try
+        {
+            binaryfo.Serialize(file_write, t);
+        }
+        finally
+        {
+            file_write.Close();
+        }
     }
 
 	/// <summary>

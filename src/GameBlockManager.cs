@@ -239,7 +239,7 @@ public class GameBlockManager : MonoBehaviour
 		}
 		else
 		{
-			m_trans_root_wait.localPosition			= new Vector3(Singleton<TableManager>.Instance.m_odd_wait_block_x, Singleton<TableManager>.Instance.m_even_wait_block_y, 0);
+			m_trans_root_wait.localPosition			= new Vector3(Singleton<TableManager>.Instance.m_odd_wait_block_x, Singleton<TableManager>.Instance.m_odd_wait_block_y, 0);
 		}
 	}
 	public void RemoveBlocks()

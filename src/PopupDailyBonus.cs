@@ -65,6 +65,7 @@ public class PopupDailyBonus : PopupBase {
 	public override void Close() {
 		base.Close ();
 		RemoveButtonEvent ();
+		Singleton<DataManager>.Instance.m_event_change_language.RemoveListener (SetLanguage);
 	}
 
 	void AddButtonEvent () {

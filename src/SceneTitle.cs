@@ -122,11 +122,12 @@ public class SceneTitle : SceneBase
 	}
 
 	/// <summary>
-	/// If the scene is disabled before the 0.5 s Invoke fires, RemoveButtonEvent runs on buttons
-	/// not yet wired and the later call adds them again.
+	/// A daily bonus popup still pending is cancelled; OnEnable schedules it again.
 	/// </summary>
 	void OnDisable()
 	{
+		CancelInvoke("OpenDailyBonusPopup");
+
 		Singleton<DataManager>.Instance.m_event_star_count.RemoveListener(CallBackChangeStarCound);
 		Singleton<DataManager>.Instance.stage.m_event_change_mode.RemoveListener(SetUI);
 		Singleton<DataManager>.Instance.achievement.m_event_enable_reward.RemoveListener(SetEnableAchievementReward);

@@ -67,4 +67,5 @@ public class TableManager : Singleton<TableManager>
     public int m_even_wait_block_x = 192;
     public int m_even_wait_block_y = 300;
     public int m_odd_wait_block_x = 66;
+    public int m_odd_wait_block_y = 300;
 }

@@ -151,6 +151,7 @@ namespace UnityEngine
 
 		/// <summary>Calls the named method (private ones too) after the delay in game seconds.</summary>
 		public void Invoke(string method_name, float time) { Engine.s_invokes.Add(new Engine.Invocation(this, method_name, Engine.s_time + time)); }
+		public void CancelInvoke(string method_name) { Engine.s_invokes.RemoveAll(inv => inv.target == this && inv.method == method_name); }
 	}
 
 	public class ScriptableObject : Object
