@@ -771,6 +771,10 @@ public class DataManager : Singleton<DataManager>
         {
             GameBoostInHouseData inHouseData = GetInHouseAdvertise();
 
+            // No ad row without a loaded house ad (the game-boost config or its banner failed).
+            if (inHouseData == null || inHouseData.adimgSprite == null)
+                return;
+
             if (index_advertise == -2)
             {
                 // With no playable stage, the ad row goes before the last row.
@@ -787,7 +791,9 @@ public class DataManager : Singleton<DataManager>
         public GameBoostInHouseData GetInHouseAdvertise()
         {
             // The house ad is drawn at random from the list. Random.Range excludes the upper
-            // bound, so every entry can be chosen.
+            // bound, so every entry can be chosen. None is loaded until the config is fetched.
+            if (Singleton<DataManager>.Instance.gameboost.gameboostData.androad.Length == 0)
+                return null;
             m_inhouseData = Singleton<DataManager>.Instance.gameboost.gameboostData.androad[UnityEngine.Random.Range(0, Singleton<DataManager>.Instance.gameboost.gameboostData.androad.Length)];
             return m_inhouseData;
         }

@@ -28,7 +28,7 @@ public class RuleTests : IDisposable
 			new GameModeData(TRICK) { themes = new[] { Theme(TRICK, 1, 8, 2) } } };
 		D.achievement.m_achievement_datas = new[] { Quest(1, ACHIEVEMENT_TYPE.VISIT, 3, 1), Quest(2, ACHIEVEMENT_TYPE.VIEW_AD, 3, 2),
 			Quest(3, ACHIEVEMENT_TYPE.GET_STAR, 5, 2), Quest(4, ACHIEVEMENT_TYPE.CLEAR_THEME, 1, 3) };
-		D.gameboost.gameboostData = new GameBoostData { androad = new[] { new GameBoostInHouseData { adlink = "https://www.example.com/" } } };
+		D.gameboost.gameboostData = new GameBoostData { androad = new[] { new GameBoostInHouseData { adlink = "https://www.example.com/", adimgSprite = UnityEngine.Resources.Load<UnityEngine.Sprite>("banner") } } };
 	}
 
 	public void Dispose() => Directory.Delete(m_dir, true);
@@ -275,6 +275,12 @@ public class RuleTests : IDisposable
 		D.uidata.SetStageItemData();
 		Assert.True(rows[5].isShowAds);                         // nothing left to play: before the last row
 		Assert.Equal(new int?[] { 21, 22, null, null }, rows[6].stage_data.Select(s => s?.index));
+
+		// The game-boost server unreachable: no house ad, no ad row.
+		D.gameboost.gameboostData = new GameBoostData();
+		D.uidata.SetStageItemData();
+		Assert.Equal(6, rows.Count);
+		Assert.DoesNotContain(rows, r => r.isShowAds);
 	}
 
 	// ---- save files
