@@ -106,7 +106,7 @@ namespace NaBase
 			{
 				template.gameObject.SetActive(false);
 
-				GameObject obj = (GameObject)Object.Instantiate(template.gameObject);
+				GameObject obj = Object.Instantiate(template.gameObject);
 				obj.transform.SetParent(m_content);
 				obj.transform.localScale = Vector3.one;
 

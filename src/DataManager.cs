@@ -28,8 +28,7 @@ public class DataManager : Singleton<DataManager>
         // Functions
         public void SetSelectAchievemntData(int achievement_index)
         {
-            AchievementData achievement_data = getAchievementByIndex(achievement_index);
-            m_select_achievement_data = achievement_data;
+            m_select_achievement_data = getAchievementByIndex(achievement_index);
         }
 
         public void AddDailyLogin()
@@ -895,9 +894,9 @@ public class DataManager : Singleton<DataManager>
         SetLanguage((SystemLanguage)PlayerPrefs.GetInt(KEY_GET_LANGUAGE, (int)Application.systemLanguage));
         // Background music and sound effects default to on, and removing ads defaults to off. Any
         // stored nonzero value counts as on.
-        SetBGMActive(!(PlayerPrefs.GetInt(KEY_GET_BGM_ON, 1) == 0));
-        SetSFXActive(!(PlayerPrefs.GetInt(KEY_GET_SFX_ON, 1) == 0));
-        SetLoadClearDataActive(!(PlayerPrefs.GetInt(KEY_GET_LOAD_CLEAR_DATA, 1) == 0));
+        SetBGMActive(PlayerPrefs.GetInt(KEY_GET_BGM_ON, 1) != 0);
+        SetSFXActive(PlayerPrefs.GetInt(KEY_GET_SFX_ON, 1) != 0);
+        SetLoadClearDataActive(PlayerPrefs.GetInt(KEY_GET_LOAD_CLEAR_DATA, 1) != 0);
         SetRemoveAD(!(PlayerPrefs.GetInt(KEY_GET_REMOVE_AD, 0) == 0));
     }
 

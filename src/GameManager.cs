@@ -71,7 +71,7 @@ public class GameManager : MonoSingleTon<GameManager>
 		// the tight in-game value.
 		ChangeDragThreshold(false);
 
-		blockmanager.SetBlockActions(new UnityAction<int, int, int>(CallBackSelectBlock), new UnityAction<int, int, int>(CallBackDragBlock), new UnityAction<int, int, int>(CallBackEndDragBlock));
+		blockmanager.SetBlockActions(CallBackSelectBlock, CallBackDragBlock, CallBackEndDragBlock);
 	}
 
 	public void StartGame()
@@ -103,13 +103,11 @@ public class GameManager : MonoSingleTon<GameManager>
 		// PlayerPrefs flag they check.
 		if (Singleton<DataManager>.Instance.stage.m_select_mode == MODE_TYPE.CLASSIC && Singleton<DataManager>.Instance.stage.m_select_theme_index == 1 && Singleton<DataManager>.Instance.stage.m_select_stage_index == 1 && PlayerPrefs.GetInt("TUTORIAL_CLASSIC_FIRST", 0) == 0)
 		{
-			GameObject original = Resources.Load<GameObject>("Tutorial/TutorialClassic");
-			GameObject gameObject = GameObject.Instantiate<GameObject>(original);
+			GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Tutorial/TutorialClassic"));
 		}
 		else if (Singleton<DataManager>.Instance.stage.m_select_mode == MODE_TYPE.CLASSIC && Singleton<DataManager>.Instance.stage.m_select_theme_index == 1 && Singleton<DataManager>.Instance.stage.m_select_stage_index == 2 && PlayerPrefs.GetInt("TUTORIAL_CLASSIC_SECOND", 0) == 0)
 		{
-			GameObject original2 = Resources.Load<GameObject>("Tutorial/TutorialClassic");
-			GameObject gameObject2 = GameObject.Instantiate<GameObject>(original2);
+			GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Tutorial/TutorialClassic"));
 		}
 	}
 
@@ -343,7 +341,7 @@ public class GameManager : MonoSingleTon<GameManager>
 		}
 		else
 		{
-			// About 0.5 cm in pixels: dpi / 2.54 is pixels per cm. At 320 dpi that is (int)63.0 =
+			// About 0.5 cm in pixels: dpi / 2.54 is pixels per cm. At 320 dpi that is (int)62.99 =
 			// 62 px. Screen.dpi can be 0 on some devices, which gives a threshold of 0.
 			event_system.pixelDragThreshold = (int)(0.5f * Screen.dpi / 2.54f);
 		}

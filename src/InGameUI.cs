@@ -205,7 +205,7 @@ public class InGameUI : MonoBehaviour
 
     void ChangeStarCount(int star)
     {
-        this.m_num_star.SetNumber((long)star);
+        this.m_num_star.SetNumber(star);
 
         float width = this.m_num_star.GetTotalWitdh();
         this.m_trans_star.localPosition = new Vector3(70.0f - width, 0.0f, 0.0f);
@@ -219,7 +219,7 @@ public class InGameUI : MonoBehaviour
         // 스테이지 숫자
         if (Singleton<DataManager>.Instance.stage.m_select_stage_data != null)
         {
-            this.m_num_stage.SetNumber((long)Singleton<DataManager>.Instance.stage.m_select_stage_data.index);
+            this.m_num_stage.SetNumber(Singleton<DataManager>.Instance.stage.m_select_stage_data.index);
         }
 
         // 테마 이미지
@@ -267,7 +267,7 @@ public class InGameUI : MonoBehaviour
 
 	private void ChangeHintCount(int hint_count)
 	{
-		this.m_num_hint_count.SetNumber ((long)hint_count);
+		this.m_num_hint_count.SetNumber (hint_count);
 	}
 
 	private void SetEnableAchievementReward(bool isEnable)

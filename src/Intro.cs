@@ -82,7 +82,7 @@ public class Intro : MonoBehaviour
     /// </summary>
     void SetSliderMaxValue()
     {
-        TextAsset info_assets = Resources.Load<TextAsset>(string.Format("Tables/info"));
+        TextAsset info_assets = Resources.Load<TextAsset>("Tables/info");
 
         TableModeInfo[] array_info = JsonConvert.DeserializeObject<TableModeInfo[]>(info_assets.text);
         for(int j = 0, jmax = array_info.Length; j < jmax; j++)
@@ -130,7 +130,7 @@ public class Intro : MonoBehaviour
     /// </summary>
     IEnumerator LoadStageData()
     {
-        TextAsset info_assets = Resources.Load<TextAsset>(string.Format("Tables/info"));
+        TextAsset info_assets = Resources.Load<TextAsset>("Tables/info");
 
         TableModeInfo[] array_info = JsonConvert.DeserializeObject<TableModeInfo[]>(info_assets.text);
         DataManager.Instance.stage.m_mode_data = new GameModeData[array_info.Length];
@@ -237,8 +237,8 @@ public class Intro : MonoBehaviour
         string file_achievement = string.Format("{0}/{1}/mission.data", Application.persistentDataPath, "Data");
         string file_contents_achievement = FileInOut.ReadFile(file_achievement, true);
 
-        TextAsset info_assets = Resources.Load<TextAsset>(string.Format("Tables/mission"));
-        TextAsset table_assets = Resources.Load<TextAsset>(string.Format("Tables/achievement"));
+        TextAsset info_assets = Resources.Load<TextAsset>("Tables/mission");
+        TextAsset table_assets = Resources.Load<TextAsset>("Tables/achievement");
         AchievementInfoData[] info = JsonConvert.DeserializeObject<AchievementInfoData[]>(info_assets.text);
         AchievementTableData[] table = JsonConvert.DeserializeObject<AchievementTableData[]>(table_assets.text);
         AchievementSaveData[] save = JsonConvert.DeserializeObject<AchievementSaveData[]>(file_contents_achievement);
@@ -426,7 +426,7 @@ public class Intro : MonoBehaviour
 
     void LoadInappData()
     {
-        TextAsset inapp_assets = Resources.Load<TextAsset>(string.Format("Tables/inapp"));
+        TextAsset inapp_assets = Resources.Load<TextAsset>("Tables/inapp");
 
         TableManager.Instance.inapp.array_inapp = JsonConvert.DeserializeObject<TableInApp[]>(inapp_assets.text);
     }
@@ -456,7 +456,7 @@ public class Intro : MonoBehaviour
 
     void LoadDailyQuestData()
     {
-        TextAsset info_asset = Resources.Load<TextAsset>(string.Format("Tables/daily"));
+        TextAsset info_asset = Resources.Load<TextAsset>("Tables/daily");
         TableDaily[] datas = JsonConvert.DeserializeObject<TableDaily[]>(info_asset.text);
 
         DataManager.Instance.daily.m_daily_data = new DailyMissionData[datas.Length];

@@ -78,7 +78,7 @@ public class MapManager
 	{
 		bool isEnable = true;
 		// Uses the same odd-column rule as placement and selection; all three must stay in step.
-		bool isOdd = (posi_x % 2 == 0) ? false : true;
+		bool isOdd = posi_x % 2 != 0;
 		for (int i = 0, max_i = tiles.Length; i < max_i; i++)
 		{
 			int act_x = tiles[i].x + posi_x;
@@ -111,7 +111,7 @@ public class MapManager
 
 	public void PutBlockToMap(TableBlockTile[] tiles, int posi_x, int posi_y)
 	{
-		bool isOdd = (posi_x % 2 == 0) ? false : true;
+		bool isOdd = posi_x % 2 != 0;
 		for (int i = 0, max_i = tiles.Length; i < max_i; i++)
 		{
 			int act_x = tiles[i].x + posi_x;
@@ -129,7 +129,7 @@ public class MapManager
 
 	public void SelectBlockOnTheMap(TableBlockTile[] tiles, int posi_x, int posi_y)
 	{
-		bool isOdd = (posi_x % 2 == 0) ? false : true;
+		bool isOdd = posi_x % 2 != 0;
 		for (int i = 0, max_i = tiles.Length; i < max_i; i++)
 		{
 			int act_x = tiles[i].x + posi_x;

@@ -85,7 +85,7 @@ public class PopupPause : PopupBase
         RemoveButtonEvent();
 
         // 언어 셋팅변경 전파 제거
-        DataManager.Instance.m_event_change_language.RemoveListener(SetLanguage); ;
+        DataManager.Instance.m_event_change_language.RemoveListener(SetLanguage);
     }
 
     void AddButtonEvent()

@@ -77,8 +77,7 @@ public class SceneAchievementList : SceneBase, ICustom_Scrollrect {
         // to the index of the first claimable entry.
         m_scroll_rect.Set_Controller(this, true);
         ReloadData();
-        int Index = Singleton<DataManager>.Instance.achievement.getEnableRewardIndex();
-        m_scroll_rect.JumpToDataIndex(Index);
+        m_scroll_rect.JumpToDataIndex(Singleton<DataManager>.Instance.achievement.getEnableRewardIndex());
     }
     private void ReloadData()
     {

@@ -117,7 +117,7 @@ public class SceneDailyList : SceneBase, NaBase.ICustom_Scrollrect
 
     void ChangeStarCount(int star_count)
     {
-        this.m_number_star.SetNumber((long)star_count);
+        this.m_number_star.SetNumber(star_count);
 
         float width = this.m_number_star.GetTotalWitdh();
         // Shifts the star icon left by the digit width so the number stays right-aligned at x=70;

@@ -68,7 +68,7 @@ public class SceneStageList : SceneBase, NaBase.ICustom_Scrollrect
 		int JmpToDataIndex	= Singleton<DataManager>.Instance.stage.m_select_theme_data.GetLastOpenStageArrayIndex ();
 		// This finds the row that holds the last open stage, then backs up three rows so it is not
 		// at the very top. Index 13 gives row ceil(14/4)=4, then 4-3=1.
-		int line = Mathf.CeilToInt(((float)(JmpToDataIndex + 1) / 4.0f)) - 3;
+		int line = Mathf.CeilToInt(((JmpToDataIndex + 1) / 4.0f)) - 3;
 		
 		if(line < 0)
 			line = 0;
@@ -119,7 +119,7 @@ public class SceneStageList : SceneBase, NaBase.ICustom_Scrollrect
 
     void ChangeStarCount(int star_count)
     {
-        this.m_number_star.SetNumber((long)star_count);
+        this.m_number_star.SetNumber(star_count);
 
         float width = this.m_number_star.GetTotalWitdh();
         this.m_trans_star.localPosition = new Vector3(70.0f - width, 0.0f, 0.0f);

@@ -135,7 +135,7 @@ public class ScrollDailyItem : NaBase.Custom_Scrollrect_Item {
 		this.m_obj_unlock.SetActive (this.m_daily_data.isOpen);
 
 		// Each mission counts as a single clear, so it shows 0/1 or 1/1.
-		this.m_num_current_count.SetNumber ((long)(this.m_daily_data.isClear ? 1 : 0));
+		this.m_num_current_count.SetNumber (this.m_daily_data.isClear ? 1 : 0);
 		this.m_num_max_count.SetNumber (1);
 
 		this.SetOpenStar ();
@@ -145,7 +145,7 @@ public class ScrollDailyItem : NaBase.Custom_Scrollrect_Item {
 
 	private void SetOpenStar()
 	{
-		this.m_num_open_star.SetNumber ((long)this.m_daily_data.open);
+		this.m_num_open_star.SetNumber (this.m_daily_data.open);
 
 		float star_width = this.m_num_open_star.GetTotalWitdh ();
 		float star_dum_width = this.m_trans_open_star.sizeDelta.x;

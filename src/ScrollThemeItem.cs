@@ -164,7 +164,7 @@ public class ScrollThemeItem : Custom_Scrollrect_Item
 	/// </summary>
 	private void SetOpenStar()
 	{
-		img_num_open_star.SetNumber((int)m_theme_data.open);
+		img_num_open_star.SetNumber(m_theme_data.open);
 
 		float img_num_width = img_num_open_star.GetTotalWitdh();
 		float baseRect_width = m_transStar.sizeDelta.x;

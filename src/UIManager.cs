@@ -130,7 +130,7 @@ public class UIManager : MonoSingleTon<UIManager>
     
     private SceneBase LoadScene(string path)
     {
-        var obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path));
+        var obj = Object.Instantiate(Resources.Load<GameObject>(path));
         if (obj == null)
         {
             Debug.LogError("No Resources = " + path);
@@ -311,7 +311,7 @@ public class UIManager : MonoSingleTon<UIManager>
 
     private PopupBase LoadPopup(string path)
     {
-        var obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path));
+        var obj = Object.Instantiate(Resources.Load<GameObject>(path));
         if (obj == null)
         {
             Debug.LogError("No Resources = " + path);
