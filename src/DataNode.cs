@@ -20,14 +20,14 @@ public class DataNode : Attribute
     /// </summary>
     public static void Init(object target)
     {
-        var attributes = target.GetType().GetProperties();
+        var properties = target.GetType().GetProperties();
         List<PropertyInfo> set_list = new List<PropertyInfo>();
 
-        for (int i = 0, count = attributes.Length; i < count; i++)
+        for (int i = 0, count = properties.Length; i < count; i++)
         {
-            if (attributes[i].GetCustomAttributes(typeof(DataNode), true).Length > 0)
+            if (properties[i].GetCustomAttributes(typeof(DataNode), true).Length > 0)
             {
-                set_list.Add(attributes[i]);
+                set_list.Add(properties[i]);
             }
         }
 

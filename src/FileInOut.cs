@@ -195,12 +195,12 @@ public class FileInOut
     {
         string fileName = dir + file;
 
-        BinaryFormatter binaryfo = new BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
         // No delete or truncate here, unlike WriteFile.
         FileStream file_write = File.Open(fileName, FileMode.OpenOrCreate);
         try
         {
-            binaryfo.Serialize(file_write, t);
+            formatter.Serialize(file_write, t);
         }
         finally
         {
@@ -239,7 +239,7 @@ public class FileInOut
             return default(T);
         }
 
-        BinaryFormatter binaryfo = new BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
         FileStream file_read = File.Open(fileName, FileMode.Open);
 
         T resultValue = default(T);
@@ -248,7 +248,7 @@ public class FileInOut
         {
             // Any deserialization error is swallowed and default(T) is returned. A corrupt file
             // then looks the same as a missing one.
-            resultValue = (T)binaryfo.Deserialize(file_read);
+            resultValue = (T)formatter.Deserialize(file_read);
         }
         catch
         {

@@ -80,7 +80,7 @@ public class GameBlockManager : MonoBehaviour
 		block.EndEffectAction();
 	}
 
-	public void SetBlockStage(int block_index, BLOCK_STATE block_state)
+	public void SetBlockState(int block_index, BLOCK_STATE block_state)
 	{
 		GameBlock block = GetBlockByIndex(block_index);
 		block.BlockState = block_state;

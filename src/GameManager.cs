@@ -155,7 +155,7 @@ public class GameManager : MonoSingleTon<GameManager>
 
 		hexamanager.SelectBlock(block_index, posi_x, posi_y);
 		hexamanager.ChangeBlockState(block_index, BLOCK_STATE.SELECTED);
-		blockmanager.SetBlockStage(block_index, BLOCK_STATE.SELECTED);
+		blockmanager.SetBlockState(block_index, BLOCK_STATE.SELECTED);
 		
 		// -1 resets the last drag cell so the first drag callback is never skipped as a repeat.
 		current_x = -1;
@@ -203,7 +203,7 @@ public class GameManager : MonoSingleTon<GameManager>
 			// The model is updated before the view so model and view agree on PUT_MAP.
 			hexamanager.PutBlockToMap(block_index, posi_x, posi_y);
 			hexamanager.ChangeBlockState(block_index, BLOCK_STATE.PUT_MAP);
-			blockmanager.SetBlockStage(block_index, BLOCK_STATE.PUT_MAP);
+			blockmanager.SetBlockState(block_index, BLOCK_STATE.PUT_MAP);
 			blockmanager.PutBlockToMap(block_index, posi_x, posi_y);
 		}
 		else
@@ -225,7 +225,7 @@ public class GameManager : MonoSingleTon<GameManager>
 		// Returns the piece to its waiting slot in the model, and the view animates it back.
 		hexamanager.PuBlockToWait(block_index);
 		hexamanager.ChangeBlockState(block_index, BLOCK_STATE.PUT_WAIT);
-		blockmanager.SetBlockStage(block_index, BLOCK_STATE.RESET_BLOCK);
+		blockmanager.SetBlockState(block_index, BLOCK_STATE.RESET_BLOCK);
 		blockmanager.ResetWaitPoision(block_index, false);
 	}
 
@@ -315,17 +315,17 @@ public class GameManager : MonoSingleTon<GameManager>
 
 		SoundManager.Instance.PlayEffectSound(SoundManager.SOUND_EFFECT_TYPE.HINT_USE);
 
-		GameBlock tempBlock = blockmanager.GetBlockByIndex(hint_block_index);
+		GameBlock hint_block = blockmanager.GetBlockByIndex(hint_block_index);
 		float gap_x = Singleton<TableManager>.Instance.m_tile_gap_x;
 		float gap_y = Singleton<TableManager>.Instance.m_tile_gap_y;
 
-		float x = gap_x * tempBlock.GetBlockData.hint_posi_x;
+		float x = gap_x * hint_block.GetBlockData.hint_posi_x;
 		// Odd columns sit half a tile higher, the same offset the map tiles use. For example, with
 		// gap_y 100 and hint column 3, row 2 gives y = 250.
-		float y = gap_y * tempBlock.GetBlockData.hint_posi_y + ((tempBlock.GetBlockData.hint_posi_x % 2 == 0) ? 0 : gap_y / 2);
-		Vector3 to_wolrd = new Vector3(x, y, 0);
+		float y = gap_y * hint_block.GetBlockData.hint_posi_y + ((hint_block.GetBlockData.hint_posi_x % 2 == 0) ? 0 : gap_y / 2);
+		Vector3 hint_position = new Vector3(x, y, 0);
 
-		hintEffect.ShowHintItem(to_wolrd, delegate ()
+		hintEffect.ShowHintItem(hint_position, delegate ()
 		{
 			blockmanager.ShowHintBlock(hint_block_index);
 		});

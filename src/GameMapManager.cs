@@ -14,8 +14,8 @@ public class GameMapManager : MonoBehaviour
 	public TweenScale m_tws_map_back;
 
 	private GameMapTile[][] m_array_map_tiles;
-	private GameMapTile[][] m_array_map_back_tiles;
-	private GameMapTile[][] m_array_map_back_tiles_2;
+	private GameMapTile[][] m_array_map_bottom_back_tiles;
+	private GameMapTile[][] m_array_map_upper_back_tiles;
 
 	private int m_max_x;
 	private int m_max_y;
@@ -34,12 +34,12 @@ public class GameMapManager : MonoBehaviour
 	/// </summary>
 	private void CreateMapTiles()
 	{
-		GameObject original = Resources.Load<GameObject>("InGame/GameMapTile");
+		GameObject tile_prefab = Resources.Load<GameObject>("InGame/GameMapTile");
 
-		m_array_map_back_tiles = new GameMapTile[m_max_x][];
+		m_array_map_bottom_back_tiles = new GameMapTile[m_max_x][];
 		for (int x = 0, x_max = m_max_x; x < x_max; x++)
 		{
-			m_array_map_back_tiles[x] = new GameMapTile[m_max_y];
+			m_array_map_bottom_back_tiles[x] = new GameMapTile[m_max_y];
 			for (int y = 0, y_max = m_max_y; y < y_max; y++)
 			{
 				float act_x = Singleton<TableManager>.Instance.m_tile_gap_x * x;
@@ -47,34 +47,34 @@ public class GameMapManager : MonoBehaviour
 				// (1,0) sits at y = 50.
 				float act_y = Singleton<TableManager>.Instance.m_tile_gap_y * y + ((x % 2 == 0) ? 0 : Singleton<TableManager>.Instance.m_tile_gap_y / 2);
 
-				GameMapTile tempTile = Instantiate<GameObject>(original).GetComponent<GameMapTile>();
+				GameMapTile tempTile = Instantiate<GameObject>(tile_prefab).GetComponent<GameMapTile>();
 				tempTile.gameObject.name = string.Format("map_tile_({0},{1})", x, y);
 				tempTile.transform.SetParent(m_trans_root_map_tile);
 				tempTile.transform.localPosition = new Vector3(act_x, act_y, 0);
 				tempTile.transform.localScale = Vector3.one;
 				tempTile.SetMapBackTile(true);
 
-				m_array_map_back_tiles[x][y] = tempTile;
+				m_array_map_bottom_back_tiles[x][y] = tempTile;
 			}
 		}
 
-		m_array_map_back_tiles_2 = new GameMapTile[m_max_x][];
+		m_array_map_upper_back_tiles = new GameMapTile[m_max_x][];
 		for (int x = 0, x_max = m_max_x; x < x_max; x++)
 		{
-			m_array_map_back_tiles_2[x] = new GameMapTile[m_max_y];
+			m_array_map_upper_back_tiles[x] = new GameMapTile[m_max_y];
 			for (int y = 0, y_max = m_max_y; y < y_max; y++)
 			{
 				float act_x = Singleton<TableManager>.Instance.m_tile_gap_x * x;
 				float act_y = Singleton<TableManager>.Instance.m_tile_gap_y * y + ((x % 2 == 0) ? 0 : Singleton<TableManager>.Instance.m_tile_gap_y / 2);
 
-				GameMapTile tempTile = Instantiate<GameObject>(original).GetComponent<GameMapTile>();
+				GameMapTile tempTile = Instantiate<GameObject>(tile_prefab).GetComponent<GameMapTile>();
 				tempTile.gameObject.name = string.Format("map_tile_({0},{1})", x, y);
 				tempTile.transform.SetParent(m_trans_root_map_tile);
 				tempTile.transform.localPosition = new Vector3(act_x, act_y, 0);
 				tempTile.transform.localScale = Vector3.one;
 				tempTile.SetMapBackTile(false);
 
-				m_array_map_back_tiles_2[x][y] = tempTile;
+				m_array_map_upper_back_tiles[x][y] = tempTile;
 			}
 		}
 
@@ -87,7 +87,7 @@ public class GameMapManager : MonoBehaviour
 				float act_x = Singleton<TableManager>.Instance.m_tile_gap_x * x;
 				float act_y = Singleton<TableManager>.Instance.m_tile_gap_y * y + ((x % 2 == 0) ? 0 : Singleton<TableManager>.Instance.m_tile_gap_y / 2);
 
-				GameMapTile tempTile = Instantiate<GameObject>(original).GetComponent<GameMapTile>();
+				GameMapTile tempTile = Instantiate<GameObject>(tile_prefab).GetComponent<GameMapTile>();
 				tempTile.transform.SetParent(m_trans_root_map_tile);
 				tempTile.transform.localPosition = new Vector3(act_x, act_y, 0);
 				tempTile.transform.localScale = Vector3.one;
@@ -112,8 +112,8 @@ public class GameMapManager : MonoBehaviour
 				m_array_map_tiles[x][y].SetMapTile(stage_data.map.tiles[x][y].type);
 
 				// Back layers are hidden under EMPTY cells so holes in the board stay see-through.
-				m_array_map_back_tiles[x][y].gameObject.SetActive(stage_data.map.tiles[x][y].type != MAP_TILE_TYPE.EMPTY);
-				m_array_map_back_tiles_2[x][y].gameObject.SetActive(stage_data.map.tiles[x][y].type != MAP_TILE_TYPE.EMPTY);
+				m_array_map_bottom_back_tiles[x][y].gameObject.SetActive(stage_data.map.tiles[x][y].type != MAP_TILE_TYPE.EMPTY);
+				m_array_map_upper_back_tiles[x][y].gameObject.SetActive(stage_data.map.tiles[x][y].type != MAP_TILE_TYPE.EMPTY);
 			}
 		}
 	}

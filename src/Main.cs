@@ -24,7 +24,7 @@ public class Main : MonoBehaviour
         // On Android, the Back button arrives as Escape.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            MonoSingleTon<UIManager>.Instance.IsAndroidBackKey();
+            MonoSingleTon<UIManager>.Instance.AndroidBackKey();
         }
     }
 }

@@ -264,17 +264,17 @@ public class PopupNoticeDaily : PopupBase
         switch (Singleton<DataManager>.Instance.m_notice_type)
         {
             case NOTICE_TYPE.DAILY_MISSION_ENABLE:
-                string theme = string.Format("<color=#45F3FAFF>{0}</color>", Singleton<DataManager>.Instance.daily.m_select_daily_data.type);
+                string mission_type = string.Format("<color=#45F3FAFF>{0}</color>", Singleton<DataManager>.Instance.daily.m_select_daily_data.type);
 
                 m_text_contents_top.text = string.Empty;
                 m_text_contents_bottom.text = string.Empty;
-                m_text_middle.text = string.Format(Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Mode_open2_Sample_4"), theme);
+                m_text_middle.text = string.Format(Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Mode_open2_Sample_4"), mission_type);
                 break;
             case NOTICE_TYPE.DAILY_MISSION_OPEN:
-                theme = string.Format("<color=#45F3FAFF>{0}</color>", Singleton<DataManager>.Instance.daily.m_select_daily_data.type);
+                mission_type = string.Format("<color=#45F3FAFF>{0}</color>", Singleton<DataManager>.Instance.daily.m_select_daily_data.type);
 
                 m_text_contents_top.text = Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Mode_open2_Sample_1");
-                m_text_contents_bottom.text = string.Format(Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Mode_open2_Sample_2"), theme);
+                m_text_contents_bottom.text = string.Format(Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Mode_open2_Sample_2"), mission_type);
                 m_text_middle.text = string.Empty;
                 break;
             case NOTICE_TYPE.DAILY_MISSION_ALREADY:
@@ -290,8 +290,8 @@ public class PopupNoticeDaily : PopupBase
             case NOTICE_TYPE.DAILY_MISSION_LACK_STAR:
                 // The stars still needed are the opening cost minus the stars held. For example,
                 // an opening cost of 30 with 12 stars held shows 18.
-                int open_star = Singleton<DataManager>.Instance.daily.m_select_daily_data.open - Singleton<DataManager>.Instance.m_star_count;
-                string star_count = string.Format("<color=#78FD56FF>{0}</color>", open_star);
+                int lack_star = Singleton<DataManager>.Instance.daily.m_select_daily_data.open - Singleton<DataManager>.Instance.m_star_count;
+                string star_count = string.Format("<color=#78FD56FF>{0}</color>", lack_star);
 
                 m_text_contents_top.text = Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Daily_mission_Pop_up1_1");
                 m_text_contents_bottom.text = string.Format(Singleton<TranslateManager>.Instance.GetLanguageText("Sub_Daily_mission_Pop_up1_2"), star_count);

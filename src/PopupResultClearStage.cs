@@ -132,7 +132,7 @@ public class PopupResultClearStage : PopupBase
         // Stays true only when, in every theme of the selected mode, the stage at
         // GetLastOpenStageArrayIndex is cleared. In that case the player goes to the title instead
         // of the theme list. With zero themes, it stays true.
-        bool isTheme = true;
+        bool isAllThemeClear = true;
 
 		//현재 클리어한 테마인지 확인
 		for (int index = 0, max = DataManager.Instance.stage.m_select_mode_data.themes.Length; index < max; index++)
@@ -142,12 +142,12 @@ public class PopupResultClearStage : PopupBase
 			if (DataManager.Instance.stage.m_select_mode_data.themes[index].save_data.stages[
 				DataManager.Instance.stage.m_select_mode_data.themes[index].GetLastOpenStageArrayIndex()].isClear == false)
 			{
-				isTheme = false;
+				isAllThemeClear = false;
 				break;
 			}
 		}
 
-		if (isTheme) {
+		if (isAllThemeClear) {
 			MonoSingleTon<UIManager>.Instance.ShowFadeInOut(0.5f,
 				() => {
 					AdManager.Instance.ShowInterstitial();

@@ -122,19 +122,19 @@ public class PopupResultClearTheme : PopupBase
     /// </summary>
     void BackTheme()
     {
-        bool isTheme = true;
+        bool isAllThemeClear = true;
 
         for (int index = 0, max = DataManager.Instance.stage.m_select_mode_data.themes.Length; index < max; index++)
         {
             if (DataManager.Instance.stage.m_select_mode_data.themes[index].save_data.stages[
                 DataManager.Instance.stage.m_select_mode_data.themes[index].GetLastOpenStageArrayIndex()].isClear == false)
             {
-                isTheme = false;
+                isAllThemeClear = false;
                 break;
             }
         }
 
-        if (isTheme)
+        if (isAllThemeClear)
         {
             MonoSingleTon<UIManager>.Instance.ShowFadeInOut(0.5f,
                                     () =>

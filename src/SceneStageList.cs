@@ -65,10 +65,10 @@ public class SceneStageList : SceneBase, NaBase.ICustom_Scrollrect
 		this.m_scroll_rect.ReloadData ();
 
 		// 4개가 한줄이다.
-		int JmpToDataIndex	= Singleton<DataManager>.Instance.stage.m_select_theme_data.GetLastOpenStageArrayIndex ();
+		int last_open_index	= Singleton<DataManager>.Instance.stage.m_select_theme_data.GetLastOpenStageArrayIndex ();
 		// This finds the row that holds the last open stage, then backs up three rows so it is not
 		// at the very top. Index 13 gives row ceil(14/4)=4, then 4-3=1.
-		int line = Mathf.CeilToInt(((JmpToDataIndex + 1) / 4.0f)) - 3;
+		int line = Mathf.CeilToInt(((last_open_index + 1) / 4.0f)) - 3;
 		
 		if(line < 0)
 			line = 0;

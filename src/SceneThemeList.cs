@@ -182,7 +182,7 @@ public class SceneThemeList : SceneBase, ICustom_Scrollrect
 		ScrollThemeItem item = scroller.Add_Item(m_scroll_item) as ScrollThemeItem;
 
 		// scroll item input
-		item.ScrollCellIndex(m_theme_datas[dataIndex]);
+		item.SetData(m_theme_datas[dataIndex]);
 
 		// return
 		return item;

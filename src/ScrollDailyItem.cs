@@ -147,12 +147,12 @@ public class ScrollDailyItem : NaBase.Custom_Scrollrect_Item {
 	{
 		this.m_num_open_star.SetNumber (this.m_daily_data.open);
 
-		float star_width = this.m_num_open_star.GetTotalWitdh ();
-		float star_dum_width = this.m_trans_open_star.sizeDelta.x;
+		float number_width = this.m_num_open_star.GetTotalWitdh ();
+		float star_width = this.m_trans_open_star.sizeDelta.x;
 		// The star icon and the number are placed on opposite sides of centre, so the pair stays
 		// centred as the digit count changes.
-		this.m_trans_open_star.localPosition = new Vector3 (- star_width / 2 + 3.0f, -22, 0 );
-		this.m_num_open_star.transform.localPosition = new Vector3 (star_dum_width / 2 - 3.0f, -22, 0 );
+		this.m_trans_open_star.localPosition = new Vector3 (- number_width / 2 + 3.0f, -22, 0 );
+		this.m_num_open_star.transform.localPosition = new Vector3 (star_width / 2 - 3.0f, -22, 0 );
 	}
 
 	Sprite getTitleSprite(DAILY_MISSION_TYPE type)

@@ -91,9 +91,9 @@ public class ScrollStageItem : NaBase.Custom_Scrollrect_Item {
     {
         // Fits the banner inside 510x138 and keeps its aspect. A 1020x138 texture becomes 510x69.
         float ratio = (float)texture.width / (float)texture.height;
-        float dummyRatio = inhouseWidth / inhouseHeight;
+        float frame_ratio = inhouseWidth / inhouseHeight;
 
-        if (ratio > dummyRatio)
+        if (ratio > frame_ratio)
         {
             return new Vector2(inhouseWidth, texture.height * (inhouseWidth / texture.width));
         }

@@ -105,7 +105,7 @@ public class ScrollThemeItem : Custom_Scrollrect_Item
 	/// Called on each reuse of the row; every shown object is reset here so nothing is left from
 	/// the previous theme.
 	/// </summary>
-	public void ScrollCellIndex(GameThemeData theme_data)
+	public void SetData(GameThemeData theme_data)
 	{
 		m_theme_data = theme_data;
 
@@ -167,11 +167,11 @@ public class ScrollThemeItem : Custom_Scrollrect_Item
 		img_num_open_star.SetNumber(m_theme_data.open);
 
 		float img_num_width = img_num_open_star.GetTotalWitdh();
-		float baseRect_width = m_transStar.sizeDelta.x;
+		float star_width = m_transStar.sizeDelta.x;
 		
 		// For a 30-unit-wide number the star sits at x = -12 and the number's left side starts
 		// past the star's half width.
 		m_transStar.localPosition = new Vector3(-img_num_width / 2 + 3, -20, 0);
-		img_num_open_star.transform.localPosition = new Vector3(baseRect_width / 2 - 3, -20, 0);
+		img_num_open_star.transform.localPosition = new Vector3(star_width / 2 - 3, -20, 0);
 	}
 }

@@ -83,9 +83,9 @@ public class UIManager : MonoSingleTon<UIManager>
 
 	// -----------------------------------------------------
 	/// <summary>
-	/// Is Android back key
+	/// Android back key
 	/// </summary>
-    public void IsAndroidBackKey()
+    public void AndroidBackKey()
     {
 		if (m_list_open_popup.Count > 0)
 		{
@@ -318,18 +318,18 @@ public class UIManager : MonoSingleTon<UIManager>
             return null;
         }
 
-        PopupBase scene = obj.GetComponent<PopupBase>();
+        PopupBase popup = obj.GetComponent<PopupBase>();
 
-        scene.transform.SetParent(m_trans_popup_root);
-        scene.transform.localPosition = Vector3.zero;
-        scene.transform.localScale = Vector3.one;
+        popup.transform.SetParent(m_trans_popup_root);
+        popup.transform.localPosition = Vector3.zero;
+        popup.transform.localScale = Vector3.one;
 
-        if (scene != null)
+        if (popup != null)
         {
-            m_list_cached_popup.Add(scene);
+            m_list_cached_popup.Add(popup);
         }
 
-        return scene;
+        return popup;
     }
 
     public TPopup OpenPopup<TPopup> () where TPopup : PopupBase
