@@ -71,17 +71,17 @@ public class AdManager
         admob.HideBanner();
     }
 
-    public void ShowBicBanner()
+    public void ShowBigBanner()
     {
         if(DataManager.Instance.isRemoveAD)
         {
             return;
         }
-        admob.ShowBicBanner();
+        admob.ShowBigBanner();
     }
-    public void HideBicBanner()
+    public void HideBigBanner()
     {
-        admob.HideBicBanner();
+        admob.HideBigBanner();
     }
 
     /// <summary>

@@ -80,12 +80,12 @@ public class AdmobManager
         banner.Hide();
     }
 
-    public void ShowBicBanner()
+    public void ShowBigBanner()
     {
         big_banner.Show();
     }
 
-    public void HideBicBanner()
+    public void HideBigBanner()
     {
         big_banner.Hide();
     }

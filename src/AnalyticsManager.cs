@@ -26,7 +26,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     {
     }
 
-    public void OnPuase(bool isPuase)
+    public void OnPause(bool isPause)
     {
     }
 

@@ -61,7 +61,7 @@ public class BlockManager
 		blockData.m_put_posi_y = posi_y;
 	}
 
-	public void PuBlockToWait(int index)
+	public void PutBlockToWait(int index)
 	{
 		BlockData blockData = GetBlockDataByIndex(index);
 		blockData.m_put_posi_x = -1;

@@ -26,7 +26,7 @@ public class DataManager : Singleton<DataManager>
         public EventBool m_event_enable_reward = new EventBool();
 
         // Functions
-        public void SetSelectAchievemntData(int achievement_index)
+        public void SetSelectAchievementData(int achievement_index)
         {
             m_select_achievement_data = getAchievementByIndex(achievement_index);
         }
@@ -713,11 +713,11 @@ public class DataManager : Singleton<DataManager>
         {
             // Progress is the selected index as a share of the stage count. Index 5 of 20 stages
             // gives 25.0.
-            double achievement_persent = (double)m_select_stage_index / m_select_theme_data.save_data.stages.Length * 100.0;
+            double achievement_percent = (double)m_select_stage_index / m_select_theme_data.save_data.stages.Length * 100.0;
             // When the index equals the stage count, progress is pinned to 100.
             if (m_select_stage_index == m_select_theme_data.save_data.stages.Length)
-                achievement_persent = 100.0;
-            GPGSManager.Instance.UnLockAchievement(GPGSManager.Instance.getAchievementID(m_select_mode, m_select_theme_index), achievement_persent);
+                achievement_percent = 100.0;
+            GPGSManager.Instance.UnLockAchievement(GPGSManager.Instance.getAchievementID(m_select_mode, m_select_theme_index), achievement_percent);
         }
     }
 
@@ -910,7 +910,7 @@ public class DataManager : Singleton<DataManager>
         if(isRemoveAD == true)
         {
             AdManager.Instance.HideBanner();
-            AdManager.Instance.HideBicBanner();
+            AdManager.Instance.HideBigBanner();
         }
     }
 

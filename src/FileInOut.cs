@@ -212,7 +212,7 @@ public class FileInOut
 	/// 폴더에 바이너리를 읽는다
 	/// </summary>
 	/// <param name="path">파일 path</param>
-	public static T ReadBInary<T>(string path)
+	public static T ReadBinary<T>(string path)
     {
         string[] split = path.Split('/', '\\');
 
@@ -226,10 +226,10 @@ public class FileInOut
 
         CheckDirectoryEnable(directory);
 
-        return ReadBInary<T>(directory, file);
+        return ReadBinary<T>(directory, file);
     }
 
-    public static T ReadBInary<T>(string dir, string file)
+    public static T ReadBinary<T>(string dir, string file)
     {
         string fileName = dir + file;
 

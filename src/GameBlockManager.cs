@@ -94,7 +94,7 @@ public class GameBlockManager : MonoBehaviour
 			// area and its shadow hidden.
 			if(m_list_blocks[i].BlockState == BLOCK_STATE.NONE)
 			{
-				ResetWaitPoision(m_list_blocks[i]);
+				ResetWaitPosition(m_list_blocks[i]);
 				// Relies on m_list_shadow having the same order as m_list_blocks, which holds when
 				// both come from the same stage data.
 				HideShadowBlock(m_list_shadow[i]);
@@ -151,7 +151,7 @@ public class GameBlockManager : MonoBehaviour
 				// clear, so it goes back to the waiting area.
 				if(data.hint_posi_x < 0)
 				{
-					ResetWaitPoision(block, true);
+					ResetWaitPosition(block, true);
 				}
 				else
 				{
@@ -168,7 +168,7 @@ public class GameBlockManager : MonoBehaviour
 			}
 			else
 			{
-				ResetWaitPoision(block, true);
+				ResetWaitPosition(block, true);
 			}
 
 			m_list_blocks.Add(block);
@@ -293,13 +293,13 @@ public class GameBlockManager : MonoBehaviour
 
 	}
 
-	public void ResetWaitPoision(int blockIndex, bool isImmediately = false)
+	public void ResetWaitPosition(int blockIndex, bool isImmediately = false)
 	{
 		GameBlock block		= GetBlockByIndex( blockIndex );
-		ResetWaitPoision(block, isImmediately);
+		ResetWaitPosition(block, isImmediately);
 	}
 
-	void ResetWaitPoision(GameBlock block, bool isImmediately = false)
+	void ResetWaitPosition(GameBlock block, bool isImmediately = false)
 	{
 		// RESET_BLOCK makes the select and drag callbacks ignore input while the block returns;
 		// SetWaitBlock later sets PUT_WAIT.
@@ -361,7 +361,7 @@ public class GameBlockManager : MonoBehaviour
 	{
 		for(int i =0 , cnt = m_list_blocks.Count ; i < cnt ;++i )
 		{
-			ResetWaitPoision(m_list_blocks[i]);
+			ResetWaitPosition(m_list_blocks[i]);
 		}
 	}
 
@@ -471,7 +471,7 @@ public class GameBlockManager : MonoBehaviour
 
 		// The block is first moved to the pointer's world position and flattened to z 0 in its
 		// parent's space, then offset.
-		GetWorldToLocalPotion(block.transform, vec_position);
+		GetWorldToLocalPosition(block.transform, vec_position);
 		SetSelectBlockPosition(block.transform, vec_center);
 
 		Vector3 pos				= block.transform.localPosition;
@@ -510,7 +510,7 @@ public class GameBlockManager : MonoBehaviour
 		}
 
 
-		GetWorldToLocalPotion(block.transform, vec_position);
+		GetWorldToLocalPosition(block.transform, vec_position);
 		SetSelectBlockPosition(block.transform, vec_center);
 
 		Vector3 pos				= block.transform.localPosition;
@@ -535,7 +535,7 @@ public class GameBlockManager : MonoBehaviour
 		// later rejected.
 		block.SetActiveTileBack(false);
 
-		GetWorldToLocalPotion(block.transform, vec_position);
+		GetWorldToLocalPosition(block.transform, vec_position);
 		SetSelectBlockPosition(block.transform, vec_center);
 
 		Vector3 pos				= block.transform.localPosition;
@@ -557,7 +557,7 @@ public class GameBlockManager : MonoBehaviour
 		target.localPosition 	= vec_posi;
 	}
 
-	Vector3 GetWorldToLocalPotion(Transform target, Vector3 world_position)
+	Vector3 GetWorldToLocalPosition(Transform target, Vector3 world_position)
 	{
 		target.position 		= world_position;
 		Vector3 localPos 		= target.localPosition;

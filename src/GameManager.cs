@@ -27,14 +27,14 @@ public class GameManager : MonoSingleTon<GameManager>
 	private float m_any_action_time;
 	private bool m_check_any_action;
 
-	private void OnApplicationPause(bool puase)
+	private void OnApplicationPause(bool pause)
 	{
-		Singleton<AnalyticsManager>.Instance.OnPuase(puase);
-		Singleton<DataManager>.Instance.stage.PauseGame(puase);
+		Singleton<AnalyticsManager>.Instance.OnPause(pause);
+		Singleton<DataManager>.Instance.stage.PauseGame(pause);
 
 		// Work that runs only on resume: flush prefs and let the block view re-sync after focus
 		// returns.
-		if (!puase)
+		if (!pause)
 		{
 			PlayerPrefs.Save();
 			blockmanager.ApplicationFocus();
@@ -223,10 +223,10 @@ public class GameManager : MonoSingleTon<GameManager>
 		SoundManager.Instance.PlayEffectSound(SoundManager.SOUND_EFFECT_TYPE.BLOCK_PUT_FAIL);
 
 		// Returns the piece to its waiting slot in the model, and the view animates it back.
-		hexamanager.PuBlockToWait(block_index);
+		hexamanager.PutBlockToWait(block_index);
 		hexamanager.ChangeBlockState(block_index, BLOCK_STATE.PUT_WAIT);
 		blockmanager.SetBlockState(block_index, BLOCK_STATE.RESET_BLOCK);
-		blockmanager.ResetWaitPoision(block_index, false);
+		blockmanager.ResetWaitPosition(block_index, false);
 	}
 
 	public void CheckEndGame()

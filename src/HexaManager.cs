@@ -48,9 +48,9 @@ public class HexaManager
 		blockManager.PutBlockToMap(index, posi_x, posi_y);
 	}
 
-	public void PuBlockToWait(int index)
+	public void PutBlockToWait(int index)
 	{
-		blockManager.PuBlockToWait(index);
+		blockManager.PutBlockToWait(index);
 	}
 
 	public void ChangeBlockState(int index, BLOCK_STATE block_state)

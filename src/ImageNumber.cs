@@ -79,7 +79,7 @@ public class ImageNumber : MonoBehaviour
 		}
 	}
 
-	public float GetTotalWitdh()
+	public float GetTotalWidth()
 	{
 		return m_total_width;
 	}

@@ -207,7 +207,7 @@ public class InGameUI : MonoBehaviour
     {
         this.m_num_star.SetNumber(star);
 
-        float width = this.m_num_star.GetTotalWitdh();
+        float width = this.m_num_star.GetTotalWidth();
         this.m_trans_star.localPosition = new Vector3(70.0f - width, 0.0f, 0.0f);
     }
 

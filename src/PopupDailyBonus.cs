@@ -48,7 +48,7 @@ public class PopupDailyBonus : PopupBase {
 	protected override void OnEnable () {
 		base.OnEnable ();
 		m_img_dice.transform.localScale = Vector3.one;
-		m_dice_anim.SetCompleteAction (OnCompleteDiceAniamtion);
+		m_dice_anim.SetCompleteAction (OnCompleteDiceAnimation);
 		ChangeState (DAILY_BONUS_STATE.OPEN);
 		Singleton<DataManager>.Instance.m_event_change_language.AddListener (SetLanguage);
 		SetLanguage ();
@@ -98,7 +98,7 @@ public class PopupDailyBonus : PopupBase {
 		daily_state = DAILY_BONUS_STATE.PLAY_DICE;
 	}
 
-	void OnCompleteDiceAniamtion () {
+	void OnCompleteDiceAnimation () {
 		ChangeState (DAILY_BONUS_STATE.END_DICE);
 	}
 

@@ -53,9 +53,9 @@ public class PopupNotice : PopupBase {
 		// The star count listener keeps the shown total current while the popup is open, for
 		// example after a purchase.
 		Singleton<DataManager>.Instance.m_event_star_count.AddListener (SetUIStar);
-		Singleton<DataManager>.Instance.m_event_change_language.AddListener (SetLangueage);
+		Singleton<DataManager>.Instance.m_event_change_language.AddListener (SetLanguage);
 		SetUI ();
-		SetLangueage ();
+		SetLanguage ();
 	}
 
 	public override void OnCompleteOpenAnimation() {
@@ -67,7 +67,7 @@ public class PopupNotice : PopupBase {
 		base.Close ();
 		RemoveButtonEvent ();
 		Singleton<DataManager>.Instance.m_event_star_count.RemoveListener (SetUIStar);
-		Singleton<DataManager>.Instance.m_event_change_language.RemoveListener (SetLangueage);
+		Singleton<DataManager>.Instance.m_event_change_language.RemoveListener (SetLanguage);
 	}
 
 	public override void OnCompleteCloseAnimation() {
@@ -178,7 +178,7 @@ public class PopupNotice : PopupBase {
 		m_num_stars.SetNumber (star_count);
 	}
 
-	void SetLangueage () {
+	void SetLanguage () {
 		string mode_color;
 
 		switch (Singleton<DataManager>.Instance.m_notice_type) {

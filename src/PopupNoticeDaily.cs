@@ -61,10 +61,10 @@ public class PopupNoticeDaily : PopupBase
         isSelectDaily = false;
 
         Singleton<DataManager>.Instance.m_event_star_count.AddListener(SetUIStar);
-        Singleton<DataManager>.Instance.m_event_change_language.AddListener(SetLangueage);
+        Singleton<DataManager>.Instance.m_event_change_language.AddListener(SetLanguage);
 
         SetUI();
-        SetLangueage();
+        SetLanguage();
     }
 
     public override void OnCompleteOpenAnimation()
@@ -83,7 +83,7 @@ public class PopupNoticeDaily : PopupBase
         RemoveButtonEvent();
 
         Singleton<DataManager>.Instance.m_event_star_count.RemoveListener(SetUIStar);
-        Singleton<DataManager>.Instance.m_event_change_language.RemoveListener(SetLangueage);
+        Singleton<DataManager>.Instance.m_event_change_language.RemoveListener(SetLanguage);
 
 
         // Leaving the cleared-mission notice returns to the daily list behind a 0.5 second fade,
@@ -172,7 +172,7 @@ public class PopupNoticeDaily : PopupBase
 
     /// <summary>
     /// The notice type is switched to the "opened" state before the popup is reopened, because
-    /// SetUI and SetLangueage read that type when the popup is enabled again.
+    /// SetUI and SetLanguage read that type when the popup is enabled again.
     /// </summary>
     private void OpenDailyMission()
     {
@@ -259,7 +259,7 @@ public class PopupNoticeDaily : PopupBase
         m_num_stars.SetNumber(star_count);
     }
 
-    private void SetLangueage()
+    private void SetLanguage()
     {
         switch (Singleton<DataManager>.Instance.m_notice_type)
         {

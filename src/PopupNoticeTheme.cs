@@ -52,11 +52,11 @@ public class PopupNoticeTheme : PopupBase
         isSelectPurchase = false;
         isSelectOpenTheme = false;
 
-        Singleton<DataManager>.Instance.m_event_change_language.AddListener(SetLangueage);
+        Singleton<DataManager>.Instance.m_event_change_language.AddListener(SetLanguage);
         Singleton<DataManager>.Instance.m_event_star_count.AddListener(SetStar);
 
         SetUI();
-        SetLangueage();
+        SetLanguage();
         // The star counter is filled in directly on enable, because the event only fires when the
         // count changes.
         SetStar(Singleton<DataManager>.Instance.m_star_count);        
@@ -75,7 +75,7 @@ public class PopupNoticeTheme : PopupBase
         base.Close();
 
         RemoveButtonEvent();
-        Singleton<DataManager>.Instance.m_event_change_language.RemoveListener(SetLangueage);
+        Singleton<DataManager>.Instance.m_event_change_language.RemoveListener(SetLanguage);
         Singleton<DataManager>.Instance.m_event_star_count.RemoveListener(SetStar);
     }
 
@@ -204,7 +204,7 @@ public class PopupNoticeTheme : PopupBase
         m_num_stars.SetNumber(star_count);
     }
 
-    private void SetLangueage()
+    private void SetLanguage()
     {
         switch (Singleton<DataManager>.Instance.m_notice_type)
         {

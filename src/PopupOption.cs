@@ -179,10 +179,10 @@ public class PopupOption : PopupBase
 		m_obj_check_save.SetActive (DataManager.Instance.isLoadClearData);
         m_obj_check_login.SetActive (GPGSManager.Instance.IsLogin ());
 
-		CheangeLoginText ();
+		ChangeLoginText ();
 	}
 
-	void CheangeLoginText()
+	void ChangeLoginText()
 	{
 		if(GPGSManager.Instance.IsLogin ())
 		{
@@ -204,6 +204,6 @@ public class PopupOption : PopupBase
         m_textVersion.text = string.Format("Android ver {0}", Application.version);
         // The login label depends on both the language and the login state, so a language change
         // must also rebuild it.
-        CheangeLoginText();
+        ChangeLoginText();
     }
 }

@@ -30,7 +30,7 @@ public class PopupQuit : PopupBase
 
         // Show the big banner first, then hide the small one, so both are never hidden at the same
         // moment.
-        AdManager.Instance.ShowBicBanner();
+        AdManager.Instance.ShowBigBanner();
         AdManager.Instance.HideBanner();
 
         // 언어 셋팅변경 전파 받기
@@ -63,7 +63,7 @@ public class PopupQuit : PopupBase
         // Restores the banner state that OnEnable changed. This has to run after the close
         // animation so the ads don't change while the popup is still visible.
         AdManager.Instance.ShowBanner();
-        AdManager.Instance.HideBicBanner();
+        AdManager.Instance.HideBigBanner();
     }
 
     void AddButtonEvent()

@@ -86,7 +86,7 @@ public class SceneAchievementList : SceneBase, ICustom_Scrollrect {
     private void ChangeStarCount(int star_count)
     {
         m_number_star.SetNumber(star_count);
-        float width = m_number_star.GetTotalWitdh();
+        float width = m_number_star.GetTotalWidth();
         // The star icon moves left by the width of the number; e.g. width 40 places it at 30.
         m_trans_star.localPosition = new Vector3(70 - width, 0, 0);
     }
@@ -97,7 +97,7 @@ public class SceneAchievementList : SceneBase, ICustom_Scrollrect {
         if (select_data.state == ACHIEVEMENT_STATE.CLEAR) {
             // The selection is set before GetReward and the popup opens after it, so the reward
             // popup can read the chosen achievement.
-            Singleton<DataManager>.Instance.achievement.SetSelectAchievemntData(select_data.index);
+            Singleton<DataManager>.Instance.achievement.SetSelectAchievementData(select_data.index);
             Singleton<DataManager>.Instance.achievement.GetReward(select_data.index);
             MonoSingleTon<UIManager>.Instance.OpenPopup(UIManager.POPUP_TYPE.POPUP_ACHIEVEMENT_REWARD);
         }

@@ -119,7 +119,7 @@ public class SceneDailyList : SceneBase, NaBase.ICustom_Scrollrect
     {
         this.m_number_star.SetNumber(star_count);
 
-        float width = this.m_number_star.GetTotalWitdh();
+        float width = this.m_number_star.GetTotalWidth();
         // Shifts the star icon left by the digit width so the number stays right-aligned at x=70;
         // a width of 40 puts the icon at 30.
         this.m_trans_star.localPosition = new Vector3(70.0f - width, 0.0f, 0.0f);

@@ -121,7 +121,7 @@ public class SceneStageList : SceneBase, NaBase.ICustom_Scrollrect
     {
         this.m_number_star.SetNumber(star_count);
 
-        float width = this.m_number_star.GetTotalWitdh();
+        float width = this.m_number_star.GetTotalWidth();
         this.m_trans_star.localPosition = new Vector3(70.0f - width, 0.0f, 0.0f);
     }
 

@@ -147,7 +147,7 @@ public class SceneThemeList : SceneBase, ICustom_Scrollrect
 
 		// /////////////////////////
 		// change star object pos
-		float totalWidth = m_number_star.GetTotalWitdh();
+		float totalWidth = m_number_star.GetTotalWidth();
 		// Moves the star icon left as the number widens; a 40-unit-wide number puts it at x = 30.
 		m_trans_star.localPosition = new Vector3(70 - totalWidth, 0, 0);
 		// /////////////////////////

@@ -106,7 +106,7 @@ public class SceneTitle : SceneBase
 		}
 
 		// call back change star count
-		Singleton<DataManager>.Instance.m_event_star_count.AddListener(CallBackChangeStarCound);
+		Singleton<DataManager>.Instance.m_event_star_count.AddListener(CallBackChangeStarCount);
 
 		// call back change enable mode
 		Singleton<DataManager>.Instance.stage.m_event_change_mode.AddListener(SetUI);
@@ -128,7 +128,7 @@ public class SceneTitle : SceneBase
 	{
 		CancelInvoke("OpenDailyBonusPopup");
 
-		Singleton<DataManager>.Instance.m_event_star_count.RemoveListener(CallBackChangeStarCound);
+		Singleton<DataManager>.Instance.m_event_star_count.RemoveListener(CallBackChangeStarCount);
 		Singleton<DataManager>.Instance.stage.m_event_change_mode.RemoveListener(SetUI);
 		Singleton<DataManager>.Instance.achievement.m_event_enable_reward.RemoveListener(SetEnableAchievementReward);
 
@@ -349,7 +349,7 @@ public class SceneTitle : SceneBase
 	/// Star count is ignored; a change only triggers a full refresh because unlock marks depend on
 	/// it.
 	/// </summary>
-	private void CallBackChangeStarCound(int star_count)
+	private void CallBackChangeStarCount(int star_count)
 	{
 		SetUI();
 	}

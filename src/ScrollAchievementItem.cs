@@ -118,8 +118,8 @@ public class ScrollAchievementItem : Custom_Scrollrect_Item {
     }
     private void SetTextPosition()
     {
-        float width_current = m_num_current.GetTotalWitdh();
-        float width_max = m_num_max.GetTotalWitdh();
+        float width_current = m_num_current.GetTotalWidth();
+        float width_max = m_num_max.GetTotalWidth();
         // The explain rect's width plus 5 is used as the gap for centring the numbers.
         float slash_width = m_rect_explain.sizeDelta.x + 5;
 

@@ -147,7 +147,7 @@ public class ScrollDailyItem : NaBase.Custom_Scrollrect_Item {
 	{
 		this.m_num_open_star.SetNumber (this.m_daily_data.open);
 
-		float number_width = this.m_num_open_star.GetTotalWitdh ();
+		float number_width = this.m_num_open_star.GetTotalWidth ();
 		float star_width = this.m_trans_open_star.sizeDelta.x;
 		// The star icon and the number are placed on opposite sides of centre, so the pair stays
 		// centred as the digit count changes.

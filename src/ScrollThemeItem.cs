@@ -166,7 +166,7 @@ public class ScrollThemeItem : Custom_Scrollrect_Item
 	{
 		img_num_open_star.SetNumber(m_theme_data.open);
 
-		float img_num_width = img_num_open_star.GetTotalWitdh();
+		float img_num_width = img_num_open_star.GetTotalWidth();
 		float star_width = m_transStar.sizeDelta.x;
 		
 		// For a 30-unit-wide number the star sits at x = -12 and the number's left side starts

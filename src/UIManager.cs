@@ -345,7 +345,7 @@ public class UIManager : MonoSingleTon<UIManager>
         AddOpenPopupList(popup);
 
         // Must run after the list update so the backdrop sees the new open count.
-        ChangeBackSibiling();
+        ChangeBackSibling();
 
         // The cast holds because GetPopup matched the exact type TPopup.
         return (TPopup)popup;
@@ -516,11 +516,11 @@ public class UIManager : MonoSingleTon<UIManager>
 
         popup.gameObject.SetActive(false);
 
-        // Removal must happen before ChangeBackSibiling so the backdrop hides when the last popup
+        // Removal must happen before ChangeBackSibling so the backdrop hides when the last popup
         // closes.
         RemoveOpenPopupList(popup);
 
-		ChangeBackSibiling();
+		ChangeBackSibling();
 	}
 
 	public bool isOpenPopup(System.Type type)
@@ -570,7 +570,7 @@ public class UIManager : MonoSingleTon<UIManager>
         fadeInOut.ShowFadeInOut(fadetime, onCompleteFadeIn, onCompleteFadeOut);
     }
 
-	private void ChangeBackSibiling()
+	private void ChangeBackSibling()
 	{
         // Sibling index comes from the cached popup count, not the open count. With 3 cached
         // popups the backdrop goes to index 2.

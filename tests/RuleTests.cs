@@ -309,8 +309,8 @@ public class RuleTests : IDisposable
 		Assert.Equal(string.Empty, FileInOut.ReadFile(dir + "none.data", true));
 		Dictionary<string, int> data = new Dictionary<string, int> { ["stars"] = 3, ["hints"] = 7 };
 		FileInOut.WriteBinary(dir + "c.bin", data);
-		Assert.Equal(data, FileInOut.ReadBInary<Dictionary<string, int>>(dir + "c.bin"));
-		Assert.Null(FileInOut.ReadBInary<Dictionary<string, int>>(dir + "none.bin"));
+		Assert.Equal(data, FileInOut.ReadBinary<Dictionary<string, int>>(dir + "c.bin"));
+		Assert.Null(FileInOut.ReadBinary<Dictionary<string, int>>(dir + "none.bin"));
 	}
 
 	// ---- options
