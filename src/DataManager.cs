@@ -101,10 +101,10 @@ public class DataManager : Singleton<DataManager>
                 achievement_data.max = achievement_data.max + achievement_data.clear;
             achievement_data.ChangeState();
 
-            // The analytics place is derived from the achievement type by a fixed offset of 7, so
-            // both enums must keep this alignment. An achievement type with value 2 is reported as
-            // hint place 9.
-            AnalyticsManager.GET_HINT_PLACE place = (AnalyticsManager.GET_HINT_PLACE)((int)achievement_data.type + 7);
+            // The analytics place is derived from the achievement type by the fixed offset of
+            // MISSION_LOGIN (7), so both enums must keep this alignment. An achievement type with
+            // value 2 is reported as hint place 9.
+            AnalyticsManager.GET_HINT_PLACE place = (AnalyticsManager.GET_HINT_PLACE)((int)achievement_data.type + (int)AnalyticsManager.GET_HINT_PLACE.MISSION_LOGIN);
             Singleton<AnalyticsManager>.Instance.SendGetHint(place, achievement_data.reward);
             Singleton<DataManager>.Instance.AddHintCount(achievement_data.reward);
             CheckEnableReward();

@@ -33,7 +33,7 @@ public class Intro : MonoBehaviour
     public GameObject m_obj_loding;
     public GameObject m_obj_title;
 
-    private bool CheckTerm = false;
+    private bool m_is_term_agreed = false;
 
     /// <summary>
     /// Ordered loading chain; later steps read the arrays built by earlier ones, so the order must
@@ -433,9 +433,9 @@ public class Intro : MonoBehaviour
 
     void LoadTranslateData()
     {
-        TextAsset language_asset_temp = Resources.Load<TextAsset>("Tables/language");
+        TextAsset language_asset = Resources.Load<TextAsset>("Tables/language");
 
-        TableLanguageData[] datas = JsonConvert.DeserializeObject<TableLanguageData[]>(language_asset_temp.text);
+        TableLanguageData[] datas = JsonConvert.DeserializeObject<TableLanguageData[]>(language_asset.text);
 
         // Duplicate keys keep the last row's text.
         for (int i = 0, imax = datas.Length; i < imax; i++)
@@ -565,7 +565,7 @@ public class Intro : MonoBehaviour
         CheckTermOfUse();
 
         // Blocks until consent is given; the popup callback sets the flag.
-        yield return new WaitUntil(() => CheckTerm == true);
+        yield return new WaitUntil(() => m_is_term_agreed == true);
 
         StartCoroutine(LoadJsonData());
 
@@ -601,14 +601,14 @@ public class Intro : MonoBehaviour
             termofUse.gameObject.SetActive(true);
             termofUse.SetAgreeCallBack(() =>
             {
-                CheckTerm = true;
+                m_is_term_agreed = true;
             });
-            CheckTerm = false;
+            m_is_term_agreed = false;
         }
         else
         {
             PlayerPrefs.SetInt(c_key_term, 1);
-            CheckTerm = true;
+            m_is_term_agreed = true;
         }
     }
 }

@@ -188,8 +188,8 @@ public class PopupNoticeTheme : PopupBase
                 m_btn_unlock.gameObject.SetActive(false);
                 break;
             case NOTICE_TYPE.OPEN_THEME_LACK_STAR:
-                // As in the lack-star layout, OK shifts to x = 100 to make room for the unlock
-                // button.
+                // As in PopupNotice's mode lack-star layout, OK shifts to x = 100 to make room for
+                // the unlock button.
                 m_btn_ok.transform.localPosition = new Vector3(100.0f, -190.0f, 0.0f);
                 m_btn_no.gameObject.SetActive(false);
                 m_btn_yes.gameObject.SetActive(false);

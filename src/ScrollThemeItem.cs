@@ -143,7 +143,7 @@ public class ScrollThemeItem : Custom_Scrollrect_Item
 			// Cleared means every stage cleared; e.g. 12 of 12 shows the clear mark, 11 of 12 the
 			// not-clear mark.
 			m_obj_clear.SetActive(m_theme_data.clear_count == m_theme_data.save_data.stages.Length);
-			m_obj_noclear.SetActive(!(m_theme_data.clear_count == m_theme_data.save_data.stages.Length));
+			m_obj_noclear.SetActive(m_theme_data.clear_count != m_theme_data.save_data.stages.Length);
 		}
 
 		// set open/close lock
